@@ -9,10 +9,10 @@ namespace Jalvavik.Api.Auth.Identity.QrCodeAuth;
 [ProducesResponseType(401, Type = typeof(IApiResponseMessage))]
 [ProducesResponseType(403, Type = typeof(IApiResponseMessage))]
 [ProducesResponseType(400)]
-public class ApiAuthController(IApiQrCodeAuthService apiGoogleOAuth2Service, ISupportQrCodeAuthConfigurator configurator)
+public class ApiAuthController(IApiQrCodeAuthService apiQrCodeAuthService, ISupportQrCodeAuthConfigurator configurator)
   : BaseTokenProtectedController<IAuthContextMetaData>
 {
-  private readonly IApiQrCodeAuthService _apiQrCodeAuth2Service = apiGoogleOAuth2Service;
+  private readonly IApiQrCodeAuthService _apiQrCodeAuthService = apiQrCodeAuthService;
   private readonly ISupportQrCodeAuthConfigurator _configurator = configurator;
 
   /// <summary>
@@ -29,7 +29,7 @@ public class ApiAuthController(IApiQrCodeAuthService apiGoogleOAuth2Service, ISu
   [AllowAnonymous]
   public IActionResult QrCodeInitLogin(string project, string device, [FromQuery(Name = "metadata")] string? metadata = null)
   {
-    return _apiQrCodeAuth2Service.InitLogin(project, device, RequestMetaData.RequestOrigin, metadata).AsActionResult();
+    return _apiQrCodeAuthService.InitLogin(project, device, RequestMetaData.RequestOrigin, metadata).AsActionResult();
   }
 
   /// <summary>
@@ -41,7 +41,7 @@ public class ApiAuthController(IApiQrCodeAuthService apiGoogleOAuth2Service, ISu
   [ProducesResponseType(200, Type = typeof(IApiResponseMessage))]
   public async Task<IActionResult> Accept(string verificationToken)
   {
-    return (await _apiQrCodeAuth2Service.AcceptAsync(MetaData.AccountId, verificationToken)).AsActionResult();
+    return (await _apiQrCodeAuthService.AcceptAsync(MetaData.AccountId, verificationToken)).AsActionResult();
   }
 
   /// <summary>
@@ -53,7 +53,7 @@ public class ApiAuthController(IApiQrCodeAuthService apiGoogleOAuth2Service, ISu
   [ProducesResponseType(200, Type = typeof(IApiResponseMessage))]
   public IActionResult Decline(string verificationToken)
   {
-    return _apiQrCodeAuth2Service.Decline(MetaData.AccountId, verificationToken).AsActionResult();
+    return _apiQrCodeAuthService.Decline(MetaData.AccountId, verificationToken).AsActionResult();
   }
 
   /// <summary>
@@ -67,6 +67,6 @@ public class ApiAuthController(IApiQrCodeAuthService apiGoogleOAuth2Service, ISu
   [ProducesResponseType(200, Type = typeof(IApiResponse<Auth.Identity.OAuth2.OAuthAccountMemoryStorage>))]
   public IActionResult GetState(string project, string verificationToken)
   {
-    return _apiQrCodeAuth2Service.GetAccountWithState(verificationToken).AsActionResult();
+    return _apiQrCodeAuthService.GetAccountWithState(verificationToken).AsActionResult();
   }
 }

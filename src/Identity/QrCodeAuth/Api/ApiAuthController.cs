@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Jalvavik.Api.Auth.Identity.Abstract;
+using Jalvavik.Api.Auth.Identity.OAuth2;
 using Jalvavik.Api.Core.Response;
 
 namespace Jalvavik.Api.Auth.Identity.QrCodeAuth;
@@ -64,7 +65,7 @@ public class ApiAuthController(IApiQrCodeAuthService apiQrCodeAuthService, ISupp
   /// <returns>An IActionResult containing the state of the login request.</returns>
   [HttpGet("account/{project}/oauth/QrAuth/state/{verificationToken}")]
   [AllowAnonymous]
-  [ProducesResponseType(200, Type = typeof(IApiResponse<Auth.Identity.OAuth2.OAuthAccountMemoryStorage>))]
+  [ProducesResponseType(200, Type = typeof(IApiResponse<OAuthAccountMemoryStorage>))]
   public IActionResult GetState(string project, string verificationToken)
   {
     return _apiQrCodeAuthService.GetAccountWithState(verificationToken).AsActionResult();

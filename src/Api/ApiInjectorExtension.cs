@@ -13,7 +13,7 @@ namespace Jalvavik.Api.Auth.Identity.QrCodeAuth;
 
 public static class ApiInjectorExtension
 {
-  private const string CacheName = "ApiQrCodeAuthService";
+  internal const string CacheName = "ApiQrCodeAuthService";
   public static IServiceCollection AddApiQrCodeAuth<TApiAuthConfigurator, TPermissions>(this IServiceCollection services)
     where TApiAuthConfigurator : BaseApiAuthConfigurator<TPermissions>, ISupportQrCodeAuthConfigurator
     where TPermissions : BaseApiPermissions

@@ -15,7 +15,7 @@ using Jalvavik.Monitoring.Abstract;
 namespace Jalvavik.Api.Auth.Identity.QrCodeAuth;
 
 internal class ApiQrCodeAuthService(ISupportQrCodeAuthConfigurator configurator,
-                                    [FromKeyedServices("ApiQrCodeAuthService")] IApiMemoryCache<string, OAuthAccountMemoryStorage> apiMemoryCache,
+                                    [FromKeyedServices(ApiInjectorExtension.CacheName)] IApiMemoryCache<string, OAuthAccountMemoryStorage> apiMemoryCache,
                                     IMonitoringService<ApiQrCodeAuthService> monitoring,
                                     IApiAccountService apiAccountService, IApiTokenService apiTokenService) : IApiQrCodeAuthService
 {

@@ -24,7 +24,7 @@ public static class ApiInjectorExtension
     services.AddApiMemoryCacheSupport<string, OAuthAccountMemoryStorage>(o =>
     {
       o.CacheName = CacheName;
-      o.DataExpirationSeconds = ((int)TimeSpan.FromMinutes(10).TotalSeconds);
+      o.DataExpirationSeconds = (int)TimeSpan.FromMinutes(10).TotalSeconds;
     });
 
     services.RegisterController<ApiAuthController>();
